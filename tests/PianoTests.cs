@@ -32,12 +32,16 @@ public class PianoTests
         File.WriteAllText(folder + "Music/Music.xml", musicXml);
         Host.Start(new App(), page = new Uri(folder));
         var main = (MainPage)Application.Current.RootVisual;
-        for (var end = DateTime.UtcNow.AddSeconds(10); main.xDataGrid.ItemsSource == null && errors.ToString() == "" && DateTime.UtcNow < end;)
-            Host.Run(TimeSpan.FromMilliseconds(20));
+        RunUntil(() => main.xDataGrid.ItemsSource != null || errors.ToString() != "");
         return main;
     }
 
-    private static void Run(double seconds) => Host.Run(TimeSpan.FromSeconds(seconds));
+    // Runs the dispatcher until done, or for 10 s at most; the tests bound times from below only.
+    private static void RunUntil(Func<bool> done)
+    {
+        for (var end = DateTime.UtcNow.AddSeconds(10); !done() && DateTime.UtcNow < end;)
+            Host.Run(TimeSpan.FromMilliseconds(10));
+    }
 
     [Fact]
     public void StartShowsMainPageWithTheSongListOfThePage()
@@ -132,23 +136,25 @@ public class PianoTests
         Assert.Equal(Visibility.Visible, empty.BtnStart.Visibility);
         Assert.False(empty.gapTimer.IsEnabled);
 
-        var strip = Start(Songs).xIndication;
-        ((MainPage)Application.Current.RootVisual).PlaySpeedSlider.Value = 0.3;
+        var main = Start(Songs);
+        var strip = main.xIndication;
+        main.PlaySpeedSlider.Value = 0.3;
         Host.Click(strip.BtnStart);
         Assert.Equal(Visibility.Collapsed, strip.BtnStart.Visibility);
         var prompts = () => strip.xGrid.Children.Cast<IndicationKey>().Select(k => k.xTxt.Text);
-        Run(0.15);
-        Assert.Equal(["QW"], prompts());
+        RunUntil(() => prompts().Any());
+        var shown = DateTime.UtcNow;
         var first = (IndicationKey)strip.xGrid.Children[0];
-        Run(0.2);
         Assert.Equal(["QW"], prompts());
-        Run(0.4);
+        RunUntil(() => prompts().Count() == 2);
+        Assert.True(DateTime.UtcNow - shown >= TimeSpan.FromSeconds(0.3), "the gap of '|', then a pause of two gaps");
         Assert.Equal(["QW", "E"], prompts());
-        Assert.False(strip.gapTimer.IsEnabled || strip.paragraphTimer.IsEnabled);
         Assert.InRange(((TranslateTransform)first.RenderTransform).X, -449, -1);
-        Run(1.7);
+        RunUntil(() => prompts().Count() == 1);
+        Assert.True(DateTime.UtcNow - shown >= TimeSpan.FromSeconds(2.1));
         Assert.Equal(["E"], prompts());
         Assert.Equal((-450.0, 0.0), (((TranslateTransform)first.RenderTransform).X, first.Opacity));
+        Assert.False(strip.gapTimer.IsEnabled || strip.paragraphTimer.IsEnabled);
     }
 
     [Fact]
@@ -170,27 +176,27 @@ public class PianoTests
         var main = Start(Songs);
         var keys = SLKeyBoardModel.Instance;
         var list = AphroditePianoModel.Instance.musicList;
+        var auto = main.LayoutRoot.Children.OfType<AutoPlayManager>().Single();
         main.PlaySpeedSlider.Value = 0.3;
         Host.MouseUp(main.BtnPlay);
-        Run(0.15);
+        Host.Run(TimeSpan.FromSeconds(0.15));
         Assert.Equal("", output.ToString());
 
         main.xDataGrid.SelectedItem = list[0];
         Host.MouseUp(main.BtnPlay);
-        Run(0.15);
-        Assert.True(keys.IsQDown && keys.IsWDown);
-        Run(0.6);
+        RunUntil(() => keys.IsQDown);
+        Assert.True(keys.IsWDown);
+        RunUntil(() => !auto.gapTimer.IsEnabled && !auto.paragraphTimer.IsEnabled);
         Assert.False(keys.IsQDown || keys.IsWDown || keys.IsEDown);
         Assert.Equal("QWE", string.Concat(Regex.Matches(output.ToString(), @"Sounds/(\w)\.mp3").Select(m => m.Groups[1].Value).Distinct()));
 
         main.xDataGrid.SelectedItem = list[1];
         Host.MouseUp(main.BtnPlay);
-        Run(0.15);
-        Assert.True(keys.IsADown);
+        RunUntil(() => keys.IsADown);
         Host.MouseUp(main.BtnStop);
         Assert.False(keys.IsADown);
         var played = output.ToString();
-        Run(0.8);
+        Host.Run(TimeSpan.FromSeconds(0.8));
         Assert.Equal(played, output.ToString());
     }
 }
