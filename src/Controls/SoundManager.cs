@@ -31,7 +31,7 @@ namespace AphroditePiano.Controls
         void KeyBoardModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // The property names are "IsADown" to "IsZDown": the letter is the third character.
-            if ((bool)sender.GetType().GetProperty(e.PropertyName).GetValue(sender, null))
+            if (SLKeyBoardModel.Instance.IsDown(e.PropertyName[2]))
             {
                 media.Source = new Uri(HtmlPage.Document.DocumentUri, "Sounds/" + e.PropertyName[2] + ".mp3");
                 media.Play();

@@ -25,12 +25,12 @@ namespace AphroditePiano.Model
         {
         }
 
-        private bool IsDown(char key)
+        internal bool IsDown(char key)
         {
             return _down[key - 'A'];
         }
 
-        private void SetDown(char key, bool value)
+        internal void SetDown(char key, bool value)
         {
             if (_down[key - 'A'] != value)
             {
