@@ -64,15 +64,18 @@ namespace System.Windows
                 var dot = (node as XElement)?.Name.LocalName.Split('.');
                 if (dot?.Length != 2)
                 {
-                    content.Add(Build(node, names));
+                    if (Build(node, names) is { } item) content.Add(item);
                     continue;
                 }
                 var owner = TypeOf(((XElement)node).Name.Namespace + dot[0]);
                 var items = ((XElement)node).Nodes().Select(n => Build(n, names)).OfType<object>().ToList();
                 if (owner.IsInstanceOfType(obj)) Put(obj, type.GetProperty(dot[1]), items);
-                else items.ForEach(i => ((IList)owner.GetMethod("Get" + dot[1]).Invoke(null, [obj])).Add(i));
+                else
+                {
+                    var list = (IList)owner.GetMethod("Get" + dot[1]).Invoke(null, [obj]);
+                    items.ForEach(i => list.Add(i));
+                }
             }
-            content.RemoveAll(c => c == null);
             if (content.Count > 0) Put(obj, type.GetProperty(type.GetCustomAttribute<ContentPropertyAttribute>().Name), content);
         }
 
