@@ -140,8 +140,8 @@ namespace AphroditePiano
             }
             else
             {
-                // The state stays at "Start" here, so BtnStart remains collapsed until musicVO is
-                // assigned again.
+                // Going back to "Stop" shows BtnStart again, so the same song can be replayed.
+                VisualStateManager.GoToState(this, "Stop", true);
                 gapTimer.Stop();
                 paragraphTimer.Stop();
                 keyIndex = 0;

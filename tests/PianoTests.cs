@@ -155,6 +155,7 @@ public class PianoTests
         Assert.Equal(["E"], prompts());
         Assert.Equal((-450.0, 0.0), (((TranslateTransform)first.RenderTransform).X, first.Opacity));
         Assert.False(strip.gapTimer.IsEnabled || strip.paragraphTimer.IsEnabled);
+        Assert.Equal(Visibility.Visible, strip.BtnStart.Visibility);
     }
 
     [Fact]
