@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
@@ -40,7 +39,7 @@ namespace AphroditePiano.Controls
 		}
 		private void remove(params object[] args)
 		{
-			((base.Parent as Grid).Children as IList<UIElement>).Remove(this);
+			(Parent as Grid).Children.Remove(this);
 		}
 	}
 }
