@@ -322,8 +322,6 @@ namespace AphroditePiano
 		/// </summary>
 		private string convert2Lyric(string keys)
 		{
-			string lirics = "";
-
 			//1,3&|3,1&|3,1&|3,1&|3,3&|5,1&|3,3&|4,11&|3,1&|3,1&|2,3&|1,1|1,1|1,1|1,1|1,3|2,1|3,3&|4,3&|5,3&|4,1&|3,1
 			keys = keys.Replace(" ", string.Empty);
 			keys = keys.Replace("\n", string.Empty);
@@ -332,9 +330,7 @@ namespace AphroditePiano
 			keys = keys.Replace(",", " ");
 			keys = keys.Replace("&", string.Empty);
 
-
-			lirics = keys;
-			return lirics;
+			return keys;
 		}
 
 	}
