@@ -23,7 +23,7 @@ namespace AphroditePiano
 		/// <summary>
 		/// This control enters the visual tree only after the song list has loaded.
 		/// </summary>
-		private AutoPlayManager autopaly = new AutoPlayManager();
+		private AutoPlayManager autoPlay = new AutoPlayManager();
 		public MainPage()
 		{
 			InitializeComponent();
@@ -55,7 +55,7 @@ namespace AphroditePiano
 		void PlaySpeedSlider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
 		{
 			// The autoplayer and the scrolling hints get the same speed, so they stay in step.
-			autopaly.PlaySpeed = e.NewValue;
+			autoPlay.PlaySpeed = e.NewValue;
 			xIndication.PlaySpeed = e.NewValue;
 		}
 		void KeyBoard_KeyUp(object sender, KeyEventArgs e)
@@ -266,7 +266,7 @@ namespace AphroditePiano
 							 Level = int.Parse(music.Attribute("level").Value),
 						 }).ToList<MusicVO>();
 
-			LayoutRoot.Children.Add(autopaly);
+			LayoutRoot.Children.Add(autoPlay);
 
 			xDataGrid.ItemsSource = AphroditePianoModel.Instance.musicList;
 
@@ -285,14 +285,14 @@ namespace AphroditePiano
 
 		void BtnStop_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
 		{
-			autopaly.StopMusic();
+			autoPlay.StopMusic();
 		}
 		void BtnPlay_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
 		{
 			// With nothing selected, Play does nothing.
 			if (this.xDataGrid.SelectedItem != null)
 			{
-				autopaly.PlayMusic(this.xDataGrid.SelectedItem as MusicVO);
+				autoPlay.PlayMusic(this.xDataGrid.SelectedItem as MusicVO);
 			}
 		}
 		void xDataGrid_SelectionChanged(object sender, SelectionChangedEventArgs e)
