@@ -97,9 +97,9 @@ namespace AphroditePiano
         {
             // Speed is subtracted from the 0.4 s base. For example, PlaySpeed 0.1 gives a 0.3 s
             // gap and a 0.6 s pause. The new intervals apply to timers that are already running.
-            double dd = 0.4 - ((double)e.NewValue);
-            gapTimeSpan = TimeSpan.FromSeconds(dd);
-            paragraphTimeSpan = TimeSpan.FromSeconds(dd * 2);
+            double gapSeconds = 0.4 - ((double)e.NewValue);
+            gapTimeSpan = TimeSpan.FromSeconds(gapSeconds);
+            paragraphTimeSpan = TimeSpan.FromSeconds(gapSeconds * 2);
 
             gapTimer.Interval = gapTimeSpan;
             paragraphTimer.Interval = paragraphTimeSpan;
